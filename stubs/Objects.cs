@@ -90,6 +90,12 @@ namespace UnityEngine
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
 
+        public new string name
+        {
+            get => gameObject.name;
+            set => gameObject.name = value;
+        }
+
         public string tag
         {
             get => gameObject.tag;

@@ -31,7 +31,7 @@ namespace SmartLocalization
 
         public void ChangeLanguage(string languageCode)
         {
-            string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Language." + languageCode + ".txt");
+            string path = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Language." + languageCode + ".txt");
             texts = File.ReadLines(path).Where(line => line.Contains('='))
                 .ToDictionary(line => line.Substring(0, line.IndexOf('=')), line => line.Substring(line.IndexOf('=') + 1).Replace("\\n", "\n"));
             CurrentlyLoadedCulture = new SmartCultureInfo { languageCode = languageCode, englishName = CultureInfo.GetCultureInfo(languageCode).EnglishName };
