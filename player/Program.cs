@@ -20,6 +20,9 @@ public static class Program
 
     public static void Run(string[] args, TextReader input)
     {
+        UnityEngine.Screen.width = 720;
+        UnityEngine.Screen.height = 1280;
+        SystemInfo.graphicsMemorySize = 1024;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--screen")
@@ -159,7 +162,7 @@ public static class Program
                 header = "== " + shown.name + " ==";
                 continue;
             }
-            if (header != null && (button != null || text != null && !partOfButton && text.text != string.Empty || shown.name.Contains("Star") && !partOfButton))
+            if (header != null && (button != null || text != null && !partOfButton && text.text != string.Empty || shown.name.Contains("Stars_") && !partOfButton))
             {
                 Console.WriteLine(header);
                 header = null;
@@ -170,7 +173,7 @@ public static class Program
                 Console.WriteLine("  " + (Tappable(button) && Reached(button) ? "[" + shown.name + "]" : "(" + shown.name + ")") + " " + shown.GetComponentsText());
             else if (text != null && !partOfButton && text.text != string.Empty)
                 Console.WriteLine("  " + (shown.name == "label" ? shown.transform.parent.name : shown.name) + ": " + text.text);
-            else if (shown.name.Contains("Star") && !partOfButton)
+            else if (shown.name.Contains("Stars_") && !partOfButton)
                 Console.WriteLine("  * " + shown.name);
         }
         GameManager GM = Scenes.GFM.GM;
