@@ -10,7 +10,6 @@ namespace SmartLocalization
 {
     public class SmartCultureInfo
     {
-        public string languageCode;
         public string englishName;
     }
 
@@ -34,7 +33,7 @@ namespace SmartLocalization
             string path = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Language." + languageCode + ".txt");
             texts = File.ReadLines(path).Where(line => line.Contains('='))
                 .ToDictionary(line => line.Substring(0, line.IndexOf('=')), line => line.Substring(line.IndexOf('=') + 1).Replace("\\n", "\n"));
-            CurrentlyLoadedCulture = new SmartCultureInfo { languageCode = languageCode, englishName = CultureInfo.GetCultureInfo(languageCode).EnglishName };
+            CurrentlyLoadedCulture = new SmartCultureInfo { englishName = CultureInfo.GetCultureInfo(languageCode).EnglishName };
         }
 
         public string GetTextValue(string key)
