@@ -121,6 +121,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime;
+        public static float unscaledDeltaTime;
         public static float time;
         public static float realtimeSinceStartup;
         public static int frameCount;
@@ -143,7 +144,7 @@ namespace UnityEngine
             routines.Clear();
             pendingScene = -1;
             Time.timeScale = 1f;
-            Time.deltaTime = Time.time = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Random.Reset();
             Input.Reset();
@@ -170,6 +171,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.unscaledDeltaTime = FrameTime;
             Time.realtimeSinceStartup += FrameTime;
             foreach (MonoBehaviour behaviour in ActiveBehaviours().Where(b => !b.started))
             {

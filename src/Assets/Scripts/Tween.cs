@@ -34,13 +34,13 @@ public static class Tween
         return Run(time, t => target.localPosition = start + new Vector3(Random.Range(-strength, strength), Random.Range(-strength, strength)) * (1f - t));
     }
 
-    // Calls step with the share of the time gone, from 0 up to exactly 1
+    // Calls step with the share of the time gone, counting the frame it starts in, up to exactly 1: it ends
+    // a frame before a WaitForSeconds of the same time, started in the same frame, resumes
     private static IEnumerator Run(float time, System.Action<float> step)
     {
-        float start = Time.realtimeSinceStartup;
-        while (Time.realtimeSinceStartup - start < time)
+        for (float gone = Time.unscaledDeltaTime; gone < time; gone += Time.unscaledDeltaTime)
         {
-            step((Time.realtimeSinceStartup - start) / time);
+            step(gone / time);
             yield return null;
         }
         step(1f);
