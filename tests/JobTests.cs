@@ -60,13 +60,16 @@ public class JobTests
     [Fact]
     public void LevelSelectionShowsEachLevelsStateAndStars()
     {
+        string folder = Play.Folder();
         string detour = "drag 3 3 3 4\ndrag 3 4 3 3\n";
-        string shown = Play.Run(Play.Folder(), "tap PlayGame\n" + detour + Play.Solution(0, 0) + "tap GameLoadNextLevel\n" + Play.Solution(0, 1) + "tap GameToLevels\nshow\ntap LoadDifficultySelection\nshow");
-        Assert.Contains("textStars: 5 / 24\n  [Level_1] 1 2 stars\n  [Level_2] 2 3 stars\n  [Level_3] 3 0 stars\n  [Level_4] 4 locked", shown);
+        string levels = "textStars: 5 / 24\n  [Level_1] 1 2 stars\n  [Level_2] 2 3 stars\n  [Level_3] 3 0 stars\n  [Level_4] 4 locked";
+        string shown = Play.Run(folder, "tap PlayGame\n" + detour + Play.Solution(0, 0) + "tap GameLoadNextLevel\n" + Play.Solution(0, 1) + "tap GameToLevels\nshow\ntap LoadDifficultySelection\nshow");
+        Assert.Contains(levels, shown);
         LevelSelectionButton[] buttons = Play.GFM.ARM.rows.SelectMany(row => row.fourButtons).ToArray();
         Assert.Equal(new[] { 7, 10, 5, 9 }, buttons.Take(4).Select(b => b.buttonSprite.spriteId));
         Assert.Equal(3 * 2.4f, Play.GFM.LSS.scrollArea.ContentLength, 3);
         Assert.EndsWith("== difficultySelection ==", shown.Trim().Split('\n').Last(l => l.StartsWith("==")));
+        Assert.Contains(levels, Play.Run(folder, "tap LoadDifficultySelection\ntap diff_0\ntap Level_3\ntap GamePause\ntap GameToLevels\nshow"));
     }
 
     [Fact]
@@ -129,9 +132,12 @@ public class JobTests
     [Fact]
     public void AfterTheLastLevelOfADifficultyTheDifficultiesShow()
     {
-        Play.Run(Play.Folder(), "tap PlayGame\n" + Play.Beat(0, 8) + "show", (Action)(() => Assert.StartsWith("== difficultySelection ==\n  [diff_0] Beginner 24/24\n  [diff_1]", Play.Shown())));
-        Assert.Equal(1, Play.Saved.lastUnlockedIntermediate);
-        Assert.False(Play.GFM.LM.loadNextMode);
+        foreach (string opening in new[] { "tap LoadDifficultySelection\ntap LoadMainMenu\ntap PlayGame\n", "tap LoadDifficultySelection\ntap diff_0\ntap Level_1\n" })
+        {
+            Play.Run(Play.Folder(), opening + Play.Beat(0, 8) + "show", (Action)(() => Assert.StartsWith("== difficultySelection ==\n  [diff_0] Beginner 24/24\n  [diff_1]", Play.Shown())));
+            Assert.Equal(1, Play.Saved.lastUnlockedIntermediate);
+            Assert.False(Play.GFM.LM.loadNextMode);
+        }
     }
 
     [Fact]
