@@ -322,6 +322,7 @@ public class JobTests
         hint.CreateHintString();
         Assert.Equal(("09011933", "09011933"), (hint.stringOfMoves, back.stringOfMoves));
         Assert.Equal((19, 3, 3), (back.moves[1].id, back.moves[1].direction, back.moves[1].numberOfMoves));
-        Assert.Empty(new Hints("10901").moves);
+        Hints one = new Hints("10901");
+        Assert.Equal((9, 0, 1, "0901"), (one.moves[0].id, one.moves[0].direction, one.moves[0].numberOfMoves, one.stringOfMoves));
     }
 }

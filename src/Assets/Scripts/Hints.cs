@@ -37,7 +37,7 @@ public class Hints
 	{
 		levelDifficulty = hintString[0] - '0';
 		stringOfMoves = string.Empty;
-		if (hintString.Length > 5)
+		if (hintString.Length >= 5)
 		{
 			for (int i = 1; i < hintString.Length - 1; i += 4)
 			{
