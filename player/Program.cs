@@ -115,7 +115,7 @@ public static class Program
         }
     }
 
-    private static Vector3 CellOnScreen(int c, int r)
+    public static Vector3 CellOnScreen(int c, int r)
     {
         float scale = Scenes.board.lossyScale.x;
         return Camera.main.WorldToScreenPoint(Scenes.board.position + new Vector3(c * 1.5f + 0.3f, r * 1.5f + 0.2f) * scale);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's input, screen, camera and physics (UnityEngine): one finger and the keys the player
+// Stand-in for Unity's input, screen, camera and physics (UnityEngine): the fingers and keys the player
 // sends, an orthographic camera over the player's screen, and rays against BoxColliders.
 using System.Linq;
 
@@ -8,7 +8,8 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Ended
+        Ended,
+        Canceled
     }
 
     public enum KeyCode
@@ -25,15 +26,15 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static Touch? touch;
+        private static Touch[] touches = new Touch[0];
         private static KeyCode keyDown;
 
-        public static int touchCount => touch.HasValue ? 1 : 0;
-        public static Vector3 mousePosition => touch.HasValue ? (Vector3)touch.Value.position : Vector3.zero;
+        public static int touchCount => touches.Length;
+        public static Vector3 mousePosition => touches.Length > 0 ? (Vector3)touches[0].position : Vector3.zero;
 
         public static Touch GetTouch(int index)
         {
-            return touch.Value;
+            return touches[index];
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -41,10 +42,15 @@ namespace UnityEngine
             return keyDown == key;
         }
 
-        // The player's finger and keys for the next frame
+        // The player's fingers and keys for the next frame
         public static void SetTouch(Vector2 position, TouchPhase phase)
         {
-            touch = new Touch { position = position, phase = phase };
+            touches = new[] { new Touch { position = position, phase = phase } };
+        }
+
+        public static void AddTouch(Vector2 position, TouchPhase phase)
+        {
+            touches = touches.Append(new Touch { position = position, phase = phase }).ToArray();
         }
 
         public static void PressKey(KeyCode key)
@@ -54,14 +60,13 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            if (touch.HasValue && touch.Value.phase == TouchPhase.Ended)
-                touch = null;
+            touches = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled).ToArray();
             keyDown = KeyCode.None;
         }
 
         internal static void Reset()
         {
-            touch = null;
+            touches = new Touch[0];
             keyDown = KeyCode.None;
         }
     }

@@ -89,6 +89,28 @@ public class JobTests
         Assert.Contains("  A . . . . .\n  A B B C D D\n  E R R C . .", shown);
         Assert.Contains("actMoves: 1", shown);
         Assert.Contains("  A . . C . .\n  A B B C D D\n  E R R . . .", shown);
+        // A drag that the system cancels, or that a second finger joins, ends as a lifted one does
+        shown = Play.Run(Play.Folder(), "tap PlayGame", (Action)(() =>
+        {
+            Fingers(TouchPhase.Began, 3, 3);
+            Fingers(TouchPhase.Moved, 3, 4);
+            Fingers(TouchPhase.Canceled, 3, 4);
+            Fingers(TouchPhase.Began, 1, 3);
+            Fingers(TouchPhase.Moved, 2, 3);
+            Fingers(TouchPhase.Moved, 2, 3, TouchPhase.Began);
+            Fingers(TouchPhase.Ended, 2, 3, TouchPhase.Ended);
+        }), "drag 4 3 5 3\nshow");
+        Assert.Contains("actMoves: 2", shown);
+        Assert.Contains("  A . . C . .\n  A B B C D D\n  E . R R . .", shown);
+    }
+
+    // One frame of a finger on board cell (c, r), with other fingers on cell (0, 0)
+    private static void Fingers(TouchPhase phase, int c, int r, params TouchPhase[] others)
+    {
+        Input.SetTouch(Program.CellOnScreen(c, r), phase);
+        foreach (TouchPhase other in others)
+            Input.AddTouch(Program.CellOnScreen(0, 0), other);
+        PlayerLoop.Frame();
     }
 
     [Fact]

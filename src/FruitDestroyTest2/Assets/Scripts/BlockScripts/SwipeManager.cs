@@ -24,7 +24,7 @@ public class SwipeManager : MonoBehaviour
 
     void Update()
     {
-        if (Input.touchCount == 1)
+        if (Input.touchCount == 1 || (check && Input.touchCount > 1))
         {
             t = Input.GetTouch(0);
             if (t.phase == TouchPhase.Began)
@@ -48,7 +48,7 @@ public class SwipeManager : MonoBehaviour
             {
                 blockScript.moving = true;
                 DragWithFinger();
-                if (t.phase == TouchPhase.Ended)
+                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled || Input.touchCount > 1)
                 {
                     check = false;
                     if (blockScript != null)
