@@ -138,6 +138,7 @@ public class SwipeManager : MonoBehaviour
                 check = false;
                 blockScript.moving = false;
                 blockScript.TouchMoveToClosest();
+                offset = 0;
             }
 
         }
