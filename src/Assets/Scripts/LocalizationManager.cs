@@ -254,7 +254,7 @@ public class LocalizationManager : MonoBehaviour {
 		target = LangM.GetTextValue(targetKey);
 		undo = LangM.GetTextValue(undoKey);
 		UI_play.text = play;
-		UI_levels.text = level;
+		UI_levels.text = levels;
 		UI_options.text = options;
 
 		foreach (TMPro.TextMeshPro UI_sound in UI_sounds)
