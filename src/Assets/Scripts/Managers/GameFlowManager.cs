@@ -37,10 +37,10 @@ using UnityEngine;
 		public bool allSounds = true;
 		public bool music = true;
 		public bool sounds = true;
-		string key2 = "music";
-		string key3 = "sounds";
-		string key4 = "language";
-		string key5 = "firstRun";
+		string musicKey = "music";
+		string soundsKey = "sounds";
+		string languageKey = "language";
+		string firstRunKey = "firstRun";
 		public string rated = "rated";
 		public string inShop = "wasInShop";
 		public string session = "gameSession";
@@ -125,14 +125,14 @@ using UnityEngine;
 		//Check for first run or version upgrade...
 		bool CheckFirstRun()
 		{
-			if(!PlayerPrefs.HasKey(key5))
+			if(!PlayerPrefs.HasKey(firstRunKey))
 			{
-				PlayerPrefs.SetInt(key5, gameVersion);
+				PlayerPrefs.SetInt(firstRunKey, gameVersion);
 				return true;
 			} 
-			if(PlayerPrefs.GetInt(key5) < gameVersion)
+			if(PlayerPrefs.GetInt(firstRunKey) < gameVersion)
 			{
-				PlayerPrefs.SetInt(key5, gameVersion);
+				PlayerPrefs.SetInt(firstRunKey, gameVersion);
 				return true;
 			}
 			return false;
@@ -140,19 +140,19 @@ using UnityEngine;
 
 		void CheckIfSoundExists()
 		{
-			if(!PlayerPrefs.HasKey(key2))
+			if(!PlayerPrefs.HasKey(musicKey))
 			{
-				PlayerPrefs.SetInt(key2, 1);
+				PlayerPrefs.SetInt(musicKey, 1);
 			}
-			if(!PlayerPrefs.HasKey(key3))
+			if(!PlayerPrefs.HasKey(soundsKey))
 			{
-				PlayerPrefs.SetInt(key3, 1);
+				PlayerPrefs.SetInt(soundsKey, 1);
 			}
 		}
 
 		void LoadSoundStates()
 		{
-			if(PlayerPrefs.GetInt(key2) == 1)
+			if(PlayerPrefs.GetInt(musicKey) == 1)
 			{
 				music = true;
 			}
@@ -160,7 +160,7 @@ using UnityEngine;
 			{
 				music = false;
 			}
-			if(PlayerPrefs.GetInt(key3) == 1)
+			if(PlayerPrefs.GetInt(soundsKey) == 1)
 			{
 				sounds = true;
 			}
@@ -175,38 +175,38 @@ using UnityEngine;
 		{
 			if(music)
 			{
-				PlayerPrefs.SetInt(key2, 1);
+				PlayerPrefs.SetInt(musicKey, 1);
 			}
 			else
 			{
-				PlayerPrefs.SetInt(key2, 0);
+				PlayerPrefs.SetInt(musicKey, 0);
 			}
 			if(sounds)
 			{
-				PlayerPrefs.SetInt(key3, 1);
+				PlayerPrefs.SetInt(soundsKey, 1);
 			}
 			else
 			{
-				PlayerPrefs.SetInt(key3, 0);
+				PlayerPrefs.SetInt(soundsKey, 0);
 			}
 			PlayerPrefs.Save();
 		}
 
 		void LoadLanguage()
 		{
-			LcM.ChangeLanguagetTo(PlayerPrefs.GetInt(key4));
+			LcM.ChangeLanguagetTo(PlayerPrefs.GetInt(languageKey));
 		}
 
 		public void SaveOnlyLanguage(int language)
 		{
-			PlayerPrefs.SetInt(key4, language);
+			PlayerPrefs.SetInt(languageKey, language);
 		}
 
 		bool CheckIfLanguageExists()
 		{
-			if(!PlayerPrefs.HasKey(key4))
+			if(!PlayerPrefs.HasKey(languageKey))
 			{
-				PlayerPrefs.SetInt(key4, 1);
+				PlayerPrefs.SetInt(languageKey, 1);
 				return false;
 			}
 			else 
