@@ -17,14 +17,14 @@ public class SwipeManager : MonoBehaviour
     
     private Transform blockTransform = null;
     private Blocks blockScript = null;
-    private bool check = false;
+    private bool dragging = false;
     private Ray ray;
 
     private RaycastHit hit;
 
     void Update()
     {
-        if (Input.touchCount == 1 || (check && Input.touchCount > 1))
+        if (Input.touchCount == 1 || (dragging && Input.touchCount > 1))
         {
             t = Input.GetTouch(0);
             if (t.phase == TouchPhase.Began)
@@ -39,18 +39,18 @@ public class SwipeManager : MonoBehaviour
                             draggedBlock = hit.collider.gameObject;
                             blockTransform = draggedBlock.transform;
                             blockScript = draggedBlock.GetComponent<Blocks>();
-                            check = blockScript.Clicked();
+                            dragging = blockScript.Clicked();
                         }
                     }
                 }
             }
-            if (check)
+            if (dragging)
             {
                 blockScript.moving = true;
                 DragWithFinger();
                 if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled || Input.touchCount > 1)
                 {
-                    check = false;
+                    dragging = false;
                     if (blockScript != null)
                     {
                         blockScript.moving = false;
@@ -133,9 +133,9 @@ public class SwipeManager : MonoBehaviour
     {
         if (gameObject.activeInHierarchy == true)
         {
-            if (hasFocus == false && check == true)
+            if (hasFocus == false && dragging == true)
             {
-                check = false;
+                dragging = false;
                 blockScript.moving = false;
                 blockScript.TouchMoveToClosest();
                 offset = 0;
