@@ -9,20 +9,20 @@ public class LevelScrollScript : MonoBehaviour {
 
 	public void SetAreaToLatestUnlockedLevel(int levelID, int length)
 	{
-	    int latString;
+	    int latestRow;
 		if (levelID+1 >= 40)
 		{
-            latString = Mathf.CeilToInt((levelID /4f));
+            latestRow = Mathf.CeilToInt((levelID /4f));
 		}
 		else
 		{
-            latString = Mathf.CeilToInt((levelID - 12) / 4f);
+            latestRow = Mathf.CeilToInt((levelID - 12) / 4f);
 		}
 
-        if (latString < 0)
-            latString = 0;
+        if (latestRow < 0)
+            latestRow = 0;
 
-		percent = latString / 15f;
+		percent = latestRow / 15f;
 		scrollArea.SetScrollPercentWithoutEvent(percent);
         scrollArea.ContentLength = ((length / 4) + 1) * 2.4f;
 
