@@ -105,12 +105,11 @@ public class AllRowsManager : MonoBehaviour
 
     public void Refresh()
     {
-        int lastUnlocked = lastUnlockedLevel;
         for (int i = 0; i < totalLevels / 4; i++)
         {
             rows[i].gameObject.SetActive(true);
             rows[i].startingIndex = i * 4 + 1;
-            rows[i].lastUnlockedLevel = lastUnlocked;
+            rows[i].lastUnlockedLevel = lastUnlockedLevel;
             rows[i].Refresh();
         }
 
@@ -135,12 +134,12 @@ public class AllRowsManager : MonoBehaviour
 
     public void SetLevels(List<OneSaveLevel> savedLevels)
     {
-        int ratio = 0;
+        int row = 0;
         for (int i = 0; i < savedLevels.Count; i++)
         {
             if (i > 0 && i % 4 == 0)
             {
-                ratio++;
+                row++;
             }
             bool isLocked;
             if (savedLevels[i].locked == 1)
@@ -155,8 +154,8 @@ public class AllRowsManager : MonoBehaviour
             if (savedLevels[i].stars > 3)
                 savedLevels[i].stars = 3;
             
-            rows[ratio].fourButtons[i - (4 * ratio)].SetParameters(savedLevels[i].stars, 1, isLocked);
-            rows[ratio].fourButtons[i - (4 * ratio)].RefreshButton();
+            rows[row].fourButtons[i - (4 * row)].SetParameters(savedLevels[i].stars, 1, isLocked);
+            rows[row].fourButtons[i - (4 * row)].RefreshButton();
         }
     }
 }
