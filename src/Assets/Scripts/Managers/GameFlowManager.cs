@@ -67,7 +67,7 @@ using UnityEngine;
 
 			if(PlayerPrefs.HasKey(inShop))
 			{
-				wasInShop = PlayerPrefs.GetInt(inShop) == 1 ? true : false;
+				wasInShop = PlayerPrefs.GetInt(inShop) == 1;
 			}
 			else 
 				PlayerPrefs.SetInt(inShop, wasInShop ? 1 : 0);
