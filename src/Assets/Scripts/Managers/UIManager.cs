@@ -939,7 +939,7 @@ public class UIManager : MonoBehaviour {
             undoBtn.GetComponent<BoxCollider>().enabled = false;
             undoBtnSprite.color = new Color(0.4f, 0.4f, 0.4f);
             restartBtn.GetComponent<BoxCollider>().enabled = false;
-            restartBtnSprite.color = new Color(0.4f, 0.4f, 0.4f); ;
+            restartBtnSprite.color = new Color(0.4f, 0.4f, 0.4f);
         }
         else 
         {
@@ -1050,10 +1050,10 @@ public class UIManager : MonoBehaviour {
     {
         PlayerPrefs.SetInt(GM.GFM.rated, 1);
         rateUsClose.GetComponent<BoxCollider>().enabled = false;
-        StartCoroutine(enShowRateUsStars(starCount));
+        StartCoroutine(ShowRateUsStarsCoroutine(starCount));
     }
 
-    private IEnumerator enShowRateUsStars(int starCount)
+    private IEnumerator ShowRateUsStarsCoroutine(int starCount)
     {
         rateUsBlocker.SetActive(true);
         StartCoroutine(Tween.ScaleToLocalScale(rateUsClose, Vector3.zero, 0.2f));
