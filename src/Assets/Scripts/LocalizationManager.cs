@@ -180,7 +180,7 @@ public class LocalizationManager : MonoBehaviour {
 		GFM.SaveOnlyLanguage(languageID);
 	}
 
-	public void ChangeLanguagetTo (int langID) {
+	public void ChangeLanguageTo (int langID) {
 
 		languageID = langID;
 

@@ -136,7 +136,7 @@ public class ButtonsManager : MonoBehaviour
     {
         AM.PlayButtonSound();
 
-        GM.GFM.LcM.ChangeLanguagetTo(1);
+        GM.GFM.LcM.ChangeLanguageTo(1);
         StartCoroutine(UIM.ShowLanguageSelection(false));
     }
 
@@ -144,7 +144,7 @@ public class ButtonsManager : MonoBehaviour
     {
         AM.PlayButtonSound();
 
-        GM.GFM.LcM.ChangeLanguagetTo(2);
+        GM.GFM.LcM.ChangeLanguageTo(2);
         StartCoroutine(UIM.ShowLanguageSelection(false));
     }
 
@@ -152,7 +152,7 @@ public class ButtonsManager : MonoBehaviour
     {
         AM.PlayButtonSound();
 
-        GM.GFM.LcM.ChangeLanguagetTo(3);
+        GM.GFM.LcM.ChangeLanguageTo(3);
         StartCoroutine(UIM.ShowLanguageSelection(false));
     }
 
@@ -160,7 +160,7 @@ public class ButtonsManager : MonoBehaviour
     {
         AM.PlayButtonSound();
 
-        GM.GFM.LcM.ChangeLanguagetTo(4);
+        GM.GFM.LcM.ChangeLanguageTo(4);
         StartCoroutine(UIM.ShowLanguageSelection(false));
     }
 
@@ -168,7 +168,7 @@ public class ButtonsManager : MonoBehaviour
     {
         AM.PlayButtonSound();
 
-        GM.GFM.LcM.ChangeLanguagetTo(5);
+        GM.GFM.LcM.ChangeLanguageTo(5);
         StartCoroutine(UIM.ShowLanguageSelection(false));
     }
 
@@ -176,7 +176,7 @@ public class ButtonsManager : MonoBehaviour
     {
         AM.PlayButtonSound();
 
-        GM.GFM.LcM.ChangeLanguagetTo(6);
+        GM.GFM.LcM.ChangeLanguageTo(6);
         StartCoroutine(UIM.ShowLanguageSelection(false));
     }
 

@@ -194,7 +194,7 @@ using UnityEngine;
 
 		void LoadLanguage()
 		{
-			LcM.ChangeLanguagetTo(PlayerPrefs.GetInt(languageKey));
+			LcM.ChangeLanguageTo(PlayerPrefs.GetInt(languageKey));
 		}
 
 		public void SaveOnlyLanguage(int language)
